@@ -126,7 +126,7 @@ namespace gov.va.med.vbecs.GUI
             // 
             this.AcceptButton = this.btnPrint;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-            this.CancelButton = this.btnPrint;
+            this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(642, 473);
             this.Controls.Add(this.rvBloodUnitHistoryReport);
             this.Controls.Add(this.grpImage1);
