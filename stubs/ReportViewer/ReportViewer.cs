@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
@@ -262,6 +263,9 @@ namespace Microsoft.Reporting.WinForms
                 Queue<string> lines = new Queue<string>(_rendered.Split('\n').Select(line => line.TrimEnd('\r')));
                 document.PrintPage += (sender, e) =>
                 {
+                    // Mono's printing (libgdiplus) takes page units for points, not hundredths of an inch
+                    if (Type.GetType("Mono.Runtime") != null)
+                        e.Graphics.Transform = new Matrix(0.72F, 0, 0, 0.72F, 0, 0);
                     float top = e.MarginBounds.Top;
                     float height = _page.Font.GetHeight(e.Graphics);
                     while (lines.Count > 0 && top + height <= e.MarginBounds.Bottom)
