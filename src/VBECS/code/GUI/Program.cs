@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using gov.va.med.vbecs.BOL;
@@ -62,11 +63,10 @@ namespace gov.va.med.vbecs.GUI
         private static bool IncludeSections(object report, string[] args)
         {
             for (int i = 2; i < args.Length; i++)
-                if (!args[i].StartsWith("Include") || report.GetType().GetProperty(args[i]) == null)
+                if (!VbecsReport.Sections(report).Any(section => section.Name == args[i]))
                     return false;
-            foreach (PropertyInfo property in report.GetType().GetProperties())
-                if (property.Name.StartsWith("Include"))
-                    property.SetValue(report, args.Length == 2 || Array.IndexOf(args, property.Name, 2) >= 0, null);
+            foreach (PropertyInfo section in VbecsReport.Sections(report))
+                section.SetValue(report, args.Length == 2 || Array.IndexOf(args, section.Name, 2) >= 0, null);
             return true;
         }
     }
