@@ -270,7 +270,20 @@ namespace Microsoft.Reporting.WinForms
                     float height = _page.Font.GetHeight(e.Graphics);
                     while (lines.Count > 0 && top + height <= e.MarginBounds.Bottom)
                     {
-                        e.Graphics.DrawString(lines.Dequeue(), _page.Font, Brushes.Black, e.MarginBounds.Left, top);
+                        // a line wider than the page goes on to the next lines, broken at a space where there is one
+                        string line = lines.Dequeue();
+                        int fit = line.Length;
+                        while (fit > 1 && e.Graphics.MeasureString(line.Substring(0, fit), _page.Font).Width > e.MarginBounds.Width)
+                            fit--;
+                        if (fit < line.Length)
+                        {
+                            int space = line.LastIndexOf(' ', fit);
+                            if (space > 0)
+                                fit = space;
+                            lines = new Queue<string>(new[] { line.Substring(fit).TrimStart(' ') }.Concat(lines));
+                            line = line.Substring(0, fit);
+                        }
+                        e.Graphics.DrawString(line, _page.Font, Brushes.Black, e.MarginBounds.Left, top);
                         top += height;
                     }
                     e.HasMorePages = lines.Count > 0;
