@@ -230,36 +230,36 @@ namespace gov.va.med.vbecs.GUI
             Assembly reports = Assembly.LoadFrom("Reports.dll");
 
             //get the rdlc files from the dll
-            Stream report_source_main = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientHistoryReportMain.rdlc");
-            Stream demographics = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientDemographicHistory.rdlc");
-            Stream aborh = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientAboRHHistory.rdlc");
-            Stream specimens = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientSpecimenHistory.rdlc");
-            Stream testing = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTestingHistory.rdlc");
-            Stream units = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientUnitAssignmentHistory.rdlc");
-            Stream trans = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTransfusionHistory.rdlc");
-            Stream reactions = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTransfusionReactionHistory.rdlc");
-            Stream requirements = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTransfusionRequirementsHistory.rdlc");
-            Stream siarequirements = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientSpecialInstructionsHistory.rdlc");
+            using Stream report_source_main = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientHistoryReportMain.rdlc");
+            using Stream demographics = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientDemographicHistory.rdlc");
+            using Stream aborh = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientAboRHHistory.rdlc");
+            using Stream specimens = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientSpecimenHistory.rdlc");
+            using Stream testing = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTestingHistory.rdlc");
+            using Stream units = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientUnitAssignmentHistory.rdlc");
+            using Stream trans = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTransfusionHistory.rdlc");
+            using Stream reactions = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTransfusionReactionHistory.rdlc");
+            using Stream requirements = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientTransfusionRequirementsHistory.rdlc");
+            using Stream siarequirements = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.PatientHistoryReport.PatientSpecialInstructionsHistory.rdlc");
 
-            Stream ExceptionPatientAboRh = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAboRh.rdlc");
-            Stream ExceptionPatientAboRhDiscrepancy = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAboRhDiscrepancy.rdlc");
-            Stream ExceptionPatientAntigenDiscrepancy = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAntigenDiscrepancy.rdlc");
-            Stream ExceptionPatientTest = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientTest.rdlc");
-            Stream ExceptionPatientTestInactivated = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientTestInactivated.rdlc");
-            Stream ExceptionQCNotPerformed = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionQCNotPerformed.rdlc");
-            Stream ExceptionQC = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionQC.rdlc");
-            Stream ExceptionReflexTest = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionReflexTest.rdlc");
-            Stream ExceptionSpecimen = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionSpecimen.rdlc");
-            Stream ExceptionUnitSelection = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitSelection.rdlc");
-            Stream ExceptionTrwSpecimen = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionTrwSpecimen.rdlc");
-            Stream ExceptionTransfusionReactionWorkup = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionTransfusionReactionWorkup.rdlc");
-            Stream ExceptionCautionTagBTRFPrinting = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionCautionTagBTRFPrinting.rdlc");
-            Stream ExceptionReturnIssuedUnit = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionReturnIssuedUnit.rdlc");
-            Stream ExceptionTransfusion = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionTransfusion.rdlc");
-            Stream ExceptionUnitIssue = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitIssue.rdlc");
-            Stream ExceptionEmergencyIssueOrder = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionEmergencyIssueOrder.rdlc");
-            Stream ExceptionUnitERIssuedTestingProblem = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitERIssuedTestingProblem.rdlc");
-            Stream ExceptionPatientRestriction = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientRestriction.rdlc");
+            using Stream ExceptionPatientAboRh = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAboRh.rdlc");
+            using Stream ExceptionPatientAboRhDiscrepancy = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAboRhDiscrepancy.rdlc");
+            using Stream ExceptionPatientAntigenDiscrepancy = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAntigenDiscrepancy.rdlc");
+            using Stream ExceptionPatientTest = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientTest.rdlc");
+            using Stream ExceptionPatientTestInactivated = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientTestInactivated.rdlc");
+            using Stream ExceptionQCNotPerformed = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionQCNotPerformed.rdlc");
+            using Stream ExceptionQC = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionQC.rdlc");
+            using Stream ExceptionReflexTest = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionReflexTest.rdlc");
+            using Stream ExceptionSpecimen = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionSpecimen.rdlc");
+            using Stream ExceptionUnitSelection = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitSelection.rdlc");
+            using Stream ExceptionTrwSpecimen = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionTrwSpecimen.rdlc");
+            using Stream ExceptionTransfusionReactionWorkup = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionTransfusionReactionWorkup.rdlc");
+            using Stream ExceptionCautionTagBTRFPrinting = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionCautionTagBTRFPrinting.rdlc");
+            using Stream ExceptionReturnIssuedUnit = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionReturnIssuedUnit.rdlc");
+            using Stream ExceptionTransfusion = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionTransfusion.rdlc");
+            using Stream ExceptionUnitIssue = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitIssue.rdlc");
+            using Stream ExceptionEmergencyIssueOrder = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionEmergencyIssueOrder.rdlc");
+            using Stream ExceptionUnitERIssuedTestingProblem = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitERIssuedTestingProblem.rdlc");
+            using Stream ExceptionPatientRestriction = reports.GetManifestResourceStream("gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientRestriction.rdlc");
 
             //load subreports
             rvPatientHistoryReport.LocalReport.SubreportProcessing += new SubreportProcessingEventHandler(this.LoadSubreportsEventHandler);

@@ -252,105 +252,105 @@ namespace gov.va.med.vbecs.GUI
                 var reportAssembly = Assembly.LoadFrom("Reports.dll");
 
                 //Main Report
-                var exceptionDataStream =
+                using var exceptionDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionReport.rdlc");
 
                 //Main Subreports
-                var qcSubReportDataStream =
+                using var qcSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionQC.rdlc");
-                var qcInactivateSubReportDataStream =
+                using var qcInactivateSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionQCInactivated.rdlc");
-                var qcNotPerformedSubReportDataStream =
+                using var qcNotPerformedSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionQCNotPerformed.rdlc");
-                var emergencyIssueOrderSubReportDataStream =
+                using var emergencyIssueOrderSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionEmergencyIssueOrder.rdlc");
-                var quarantineSubReportDataStream =
+                using var quarantineSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionQuarantine.rdlc");
-                var reflexTestSubReportDataStream =
+                using var reflexTestSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionReflexTest.rdlc");
-                var specimenSubReportDataStream =
+                using var specimenSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionSpecimen.rdlc");
-                var patientAboRhSubReportDataStream =
+                using var patientAboRhSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAboRh.rdlc");
-                var patientAboRhDiscrepancySubReportDataStream =
+                using var patientAboRhDiscrepancySubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAboRhDiscrepancy.rdlc");
-                var patientAntigenDiscrepancySubReportDataStream =
+                using var patientAntigenDiscrepancySubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientAntigenDiscrepancy.rdlc");
-                var patientTestSubReportDataStream =
+                using var patientTestSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientTest.rdlc");
-                var patientTestInactivatedSubReportDataStream =
+                using var patientTestInactivatedSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientTestInactivated.rdlc");
-                var unitAboRhSubReportDataStream =
+                using var unitAboRhSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitAboRh.rdlc");
-                var unitModificationSubReportDataStream =
+                using var unitModificationSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitModification.rdlc");
-                var unitSelectionSubReportDataStream =
+                using var unitSelectionSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitSelection.rdlc");
-                var unitMismatchSubReportDataStream =
+                using var unitMismatchSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionLabelMismatch.rdlc");
-                var cautionTagPrintingSubReportDataStream =
+                using var cautionTagPrintingSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionCautionTagBTRFPrinting.rdlc");
-                var trwSpecimenSubReportDataStream =
+                using var trwSpecimenSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionTrwSpecimen.rdlc");
-                var trwSubReportDataStream =
+                using var trwSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionTransfusionReactionWorkup.rdlc");
-                var antigenTestSubReportDataStream =
+                using var antigenTestSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionAntigenTest.rdlc");
-                var unitTestSubReportDataStream =
+                using var unitTestSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitTest.rdlc");
-                var returnIssuedUnitSubReportDataStream =
+                using var returnIssuedUnitSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionReturnIssuedUnit.rdlc");
-                var transfusionSubReportDataStream =
+                using var transfusionSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionTransfusion.rdlc");
-                var unitSupplySubReportDataStream =
+                using var unitSupplySubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitSupply.rdlc");
-                var expiredUnitSubReportDataStream =
+                using var expiredUnitSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionExpiredUnit.rdlc");
-                var unitIssueSubReportDataStream =
+                using var unitIssueSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitIssue.rdlc");
-                var patientRestrictionSubReportDataStream =
+                using var patientRestrictionSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionPatientRestriction.rdlc");
-                var unitERIssuedTestingSubReportDataStream =
+                using var unitERIssuedTestingSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionUnitERIssuedTestingProblem.rdlc");
-                var expiredOrderSubReportDataStream =
+                using var expiredOrderSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionExpiredOrder.rdlc");
-                var removeFinalUnitStatusSubReportDataStream =
+                using var removeFinalUnitStatusSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionRemoveFinalUnitStatus.rdlc");
-                var inconclusiveCrossmatchSubReportDataStream =
+                using var inconclusiveCrossmatchSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionInconclusiveCrossmatch.rdlc");
-                var electronicTransfusionSubReportDataStream =
+                using var electronicTransfusionSubReportDataStream =
                     reportAssembly.GetManifestResourceStream(
                         "gov.va.med.vbecs.reports.ExceptionReport.ExceptionElectronicTransfusion.rdlc");
 
