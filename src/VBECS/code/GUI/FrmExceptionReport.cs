@@ -211,7 +211,7 @@ namespace gov.va.med.vbecs.GUI
             try
             {
                 //Load report header data
-                var headerFooterData = VbecsReport.GetReportHeader(ThisUser.UserName);
+                var reportHeaderData = VbecsReport.GetReportHeader(ThisUser.UserName);
 
                 //Load report footer (excluded) data
                 var reportFooterData = VbecsReport.GetReportFooter("Date Range: " +
@@ -231,10 +231,10 @@ namespace gov.va.med.vbecs.GUI
                 }
 
                 var exceptionHeaderData = new ReportDataSource();
-                if (headerFooterData.Tables.Count > 0)
+                if (reportHeaderData.Tables.Count > 0)
                 {
                     exceptionHeaderData.Name = "ReportHeaderDataSet";
-                    exceptionHeaderData.Value = headerFooterData.Tables[0];
+                    exceptionHeaderData.Value = reportHeaderData.Tables[0];
                 }
 
                 var exceptionFooterData = new ReportDataSource();
