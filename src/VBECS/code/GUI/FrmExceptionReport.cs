@@ -481,15 +481,15 @@ namespace gov.va.med.vbecs.GUI
             else if (e.ReportPath == "ExceptionQCNotPerformed" ||
                      e.DataSourceNames[0] == "ExceptionQCNotPerformedDataSet")
             {
-                var qcNotPerformedata = new ReportDataSource();
+                var qcNotPerformedData = new ReportDataSource();
                 if (this._exceptionReports[ExceptionReportType.QcNotPerformed] != null &&
                     ((DataSet) this._exceptionReports[ExceptionReportType.QcNotPerformed]).Tables.Count > 0)
                 {
-                    qcNotPerformedata.Name = "ExceptionQCNotPerformedDataSet";
-                    qcNotPerformedata.Value =
+                    qcNotPerformedData.Name = "ExceptionQCNotPerformedDataSet";
+                    qcNotPerformedData.Value =
                         ((DataSet) this._exceptionReports[ExceptionReportType.QcNotPerformed]).Tables[0];
                 }
-                e.DataSources.Add(qcNotPerformedata);
+                e.DataSources.Add(qcNotPerformedData);
             }
 
             else if (e.ReportPath == "ExceptionEmergencyIssueOrder" ||
